@@ -21,6 +21,19 @@ public class ActionableContext : IProcessingContext, IControlProcessing
     Task IControlProcessing.Task { get; set; }
     Activity IControlProcessing.ActivityTrace { get; set; }
 
+    /// <summary>
+    /// Wraps the given contexts, which succeed or fault with this one; it is end of batch when any
+    /// of them is. With no contexts it is a message that a source puts into the stream.
+    /// </summary>
+    public ActionableContext(params IProcessingContext[] contexts)
+    {
+        _processingContexts = contexts.Select(c => c.GainControl()).ToList();
+        _completion = new TaskCompletionSource<bool>();
+        IControlProcessing control = this;
+        control.Task = _completion.Task;
+        control.EndOfBatch = _processingContexts.Any(c => c.EndOfBatch);
+    }
+
     void IControlProcessing.Success()
     {
         foreach (var c in _processingContexts)

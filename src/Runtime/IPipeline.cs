@@ -1,0 +1,5 @@
+namespace FenneTec.Runtime;
+
+public interface IPipeline
+{
+}
