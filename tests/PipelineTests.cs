@@ -87,14 +87,10 @@ public class PipelineTests
         ActionableContext[] messages = bodies
             .Select(b => new ActionableContext { Body = Encoding.UTF8.GetBytes(b) })
             .ToArray();
-        foreach (ActionableContext message in messages)
-        {
-            message.GainControl().ActivityTrace = trace;
-        }
-
         messages[^1].GainControl().EndOfBatch = true;
         foreach (ActionableContext message in messages)
         {
+            message.GainControl().ActivityTrace = trace;
             stream.OnNext(message);
         }
 
