@@ -22,20 +22,20 @@ internal class ReactivePipelineSection : IPipelineSection
     public Task Initialize(string pipelineName, PipelineSectionSettings settings)
     {
         // Throws InvalidCastException unless the settings are ReactivePipelineSectionSettings.
-        var seSettings = (ReactivePipelineSectionSettings)settings;
+        var reactiveSettings = (ReactivePipelineSectionSettings)settings;
 
         // An unset type, or one the provider cannot resolve, falls back to the default
         // implementation; the same applies to the action and completion below.
-        _queryBuilder = seSettings.StandingQueryType != null
-            ? (IStandingQueryBuilder)_resolver.GetService(seSettings.StandingQueryType) ?? new All()
+        _queryBuilder = reactiveSettings.StandingQueryType != null
+            ? (IStandingQueryBuilder)_resolver.GetService(reactiveSettings.StandingQueryType) ?? new All()
             : new All();
 
-        _action = seSettings.ActionType != null
-            ? (IAction)_resolver.GetService(seSettings.ActionType) ?? new Noop()
+        _action = reactiveSettings.ActionType != null
+            ? (IAction)_resolver.GetService(reactiveSettings.ActionType) ?? new Noop()
             : new Noop();
 
-        _completion = seSettings.CompletionType != null
-            ? (ICompleteBatches)_resolver.GetService(seSettings.CompletionType) ?? new Noop()
+        _completion = reactiveSettings.CompletionType != null
+            ? (ICompleteBatches)_resolver.GetService(reactiveSettings.CompletionType) ?? new Noop()
             : new Noop();
 
         return Task.CompletedTask;
