@@ -11,10 +11,9 @@ public static class ReactiveProcessing
     {
         IServiceCollection collection = configuration.ServiceCollection;
         PipelineSections sections = configuration.PipelineSections;
-        // True only when no section of this type is registered yet, so calling this twice never
+        // Adds the section only when none of its type is registered yet, so calling this twice never
         // adds the section or its service a second time.
-        bool any = sections.All(r => r.Type != typeof(ReactivePipelineSection));
-        if (any)
+        if (sections.All(r => r.Type != typeof(ReactivePipelineSection)))
         {
             sections.Add(new ReactivePipelineSectionSettings { Type = typeof(ReactivePipelineSection) });
             collection.AddTransient<ReactivePipelineSection>();
