@@ -21,13 +21,12 @@ public class All : IStandingQueryBuilder
         };
 
         // Marks each message for auto-completion by default.
-        IControlProcessing read = context.GainControl();
-        read.AutoComplete = true;
+        IControlProcessing control = context.GainControl();
+        control.AutoComplete = true;
 
         // Copies the activity trace from the incoming context so tracing carries on across the new
         // context.
-        IControlProcessing outer = c.GainControl();
-        read.ActivityTrace = outer.ActivityTrace;
+        control.ActivityTrace = c.GainControl().ActivityTrace;
 
         return context;
     }
