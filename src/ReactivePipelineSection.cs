@@ -72,8 +72,9 @@ internal class ReactivePipelineSection : IPipelineSection
                     }
                 }).ContinueWith(t =>
                 {
-                    // Only the end-of-batch context runs the completion step, reports success and
-                    // stops the activity.
+                    // Only the end-of-batch context runs the completion step before it reports its
+                    // outcome; any other context reports success at once unless its action faulted.
+                    // Either way the activity is stopped.
                     if (ctx.EndOfBatch)
                     {
                         _completion.Complete(r).ContinueWith(a =>
@@ -88,6 +89,14 @@ internal class ReactivePipelineSection : IPipelineSection
                             }
                             _diagnosticSource.Stop(activity, () => null);
                         });
+                    }
+                    else
+                    {
+                        if (!ctx.Task.IsFaulted)
+                        {
+                            ctx.Success();
+                        }
+                        _diagnosticSource.Stop(activity, () => null);
                     }
                 });
             });

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Reactive.Subjects;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
@@ -38,7 +39,8 @@ public class PipelineTests
             ActionableContext[] messages = await Run(r => r.RespondUsing(recorder).CompleteBatchesWith(recorder),
                 trace, "a", "b", "c");
 
-            await messages[^1].GainControl().Task.WaitAsync(_limit);
+            await Task.WhenAll(messages.Select(m => m.GainControl().Task)).WaitAsync(_limit);
+            Assert.True(SpinWait.SpinUntil(() => starts.All(s => s.Activity.IsStopped), _limit));
             events.Dispose();
         }
 
